@@ -55,7 +55,7 @@ public class AudioManager : MonoBehaviour {
     /// Cycles through the three "correct" clips on successive calls, so repeated wins do not all
     /// sound the same.
     /// </summary>
-    public void PlayWinSound()
+    public void PlayCorrectSound()
     {
         if (correctSound == 0)
         {

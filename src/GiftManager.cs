@@ -44,8 +44,15 @@ public class GiftManager : MonoBehaviour
         cycle = count;
     }
 
+    /// <summary>
+    /// Builds the schedule on first use; it repeats every cycle levels.
+    /// </summary>
     public static bool IsLevelGift(int level)
     {
-        return false;
+        if (!initialized)
+        {
+            Initialize();
+        }
+        return giftDict[level % cycle];
     }
 }

@@ -155,7 +155,7 @@ public class LadderScreen : MonoBehaviour {
 
     /// <summary>
     /// Choosing the current level just closes the ladder. Any level up to one past the highest
-    /// reached switches to it. Higher levels are ignored.
+    /// reached switches to it. A higher level is kept as the skip target and its purchase starts.
     /// </summary>
     public void LevelChosen( int level )
     {
@@ -168,11 +168,15 @@ public class LadderScreen : MonoBehaviour {
             Close( false );
             MainMenuManager.SwitchToLevel( level );
         }
+        else
+        {
+            skipTargetLevel = level;
+            storeManager.StartPurchase( ExternalServices.Products.LevelSkip );
+        }
     }
 
     /// <summary>
-    /// Runs on a level-skip purchase and jumps to skipTargetLevel; that field is never assigned
-    /// here, so it stays at its default.
+    /// Runs on a level-skip purchase and jumps to skipTargetLevel, the locked level that was chosen.
     /// </summary>
     public void SkipBought()
     {

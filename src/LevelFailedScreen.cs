@@ -63,7 +63,7 @@ public class LevelFailedScreen : MonoBehaviour {
         AdsManager.Show("rewardedVideo", (result, network) => {
             // Only a fully watched ad is reported and continues the level; skipped or failed views
             // leave the screen open.
-            if (result == AdResult.Completed) {
+            if (result == AdResult.SUCCESS) {
                 MainMenuManager.serverConnection.SubmitEvent(new Messages.TrackAd {
                     network = network,
                     place = "REWARDEDVIDEO"

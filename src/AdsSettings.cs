@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class AdsSettings
+{
+    public int showAdAfterFails;
+    public int showAdAfterCompletes;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class CoinSettings
+{
+    public int fbConnectCoins;
+    public int fbInviteCoins;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class FingerSettings : ModeSettings
+{
+    public int maxNumbers;
+    public float ballSpeed;
+}

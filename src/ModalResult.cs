@@ -1,0 +1,7 @@
+/// <summary>
+/// How a modal was left.
+/// </summary>
+public enum ModalResult
+{
+    Closed
+}
