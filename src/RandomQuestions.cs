@@ -20,7 +20,7 @@ public class RandomQuestions
             }
             else
             {
-                questions.Add(new MathQuestion(Mathf.Max(a, b), "-", Mathf.Min(a, b)));
+                questions.Add(new MathQuestion(System.Math.Max(a, b), "-", System.Math.Min(a, b)));
             }
         }
         return questions;

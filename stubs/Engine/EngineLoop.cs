@@ -46,7 +46,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Forgets every object, scene, timer and input, as a fresh start of the engine.
+        /// Forgets every object, scene, timer and input, as a fresh start of the engine. Random starts
+        /// from seed 0, so a fresh start plays the same until the game reseeds it from the clock.
         /// </summary>
         public static void Reset()
         {
@@ -59,6 +60,7 @@ namespace UnityEngine
             pendingAsync = null;
             activeScene = 0;
             Time.time = 0;
+            Random.InitState(0);
             DG.Tweening.DOTween.Clear();
             Physics.Clear();
         }
