@@ -141,7 +141,8 @@ public static class Scenes
             "powerNumberDrop", Explained("NumberDropMarker", "[number drop]"), "sideLabel", side,
             "sideLabelText", Label("SideLabelText", side.transform, ""), "comingSoonBackground", Background("ComingSoonBackground", true),
             "fingerBackground", Background("FingerBackground"), "mathBackground", Background("MathBackground"),
-            "attackBackground", Background("AttackBackground"), "button", Button("LevelButton", t, section.Clicked));
+            "attackBackground", Background("AttackBackground"), "button", go.AddComponent<Button>());
+        section.button.onClick.AddPersistentListener(section.Clicked);
         return Prefab(go);
     }
 
@@ -253,7 +254,7 @@ public static class Scenes
 
         GameObject question = Obj("Question");
         Add<QuestionBehaviuor>(question, "myText", question.AddComponent<Text>(), "marker", Marker(question),
-            "highlight", Label("Highlight", question.transform, "<<<", null, 1.2f));
+            "highlight", Label("Highlight", question.transform, "<<<", null, 1.2f).gameObject);
 
         GameObject answer = Obj("Answer");
         var answerText = answer.AddComponent<Text>();

@@ -51,6 +51,7 @@ public class QuestionBehaviuor : MonoBehaviour
         myText.text = question.num1 + " " + question.operation + " " + question.num2;
         marker.SetBaseColor(color);
         marker.ResetColor();
+        highlight.SetActive(false);
     }
 
     public void Active(bool active)
