@@ -12,7 +12,7 @@ public static class Scenes
     public static void Register(string serverUrl)
     {
         EngineLoop.AddScene("Loading", () => Loading(serverUrl));
-        EngineLoop.AddScene("Main", () => Main(serverUrl));
+        EngineLoop.AddScene("Main", () => MainScene(serverUrl));
         EngineLoop.AddScene("FingerLevel", FingerLevel);
         EngineLoop.AddScene("MathGameLevel", MathGameLevel);
         EngineLoop.AddScene("ButtonTest", ButtonTest);
@@ -31,7 +31,7 @@ public static class Scenes
             "SocialManager", loader.AddComponent<SocialManager>());
     }
 
-    private static void Main(string serverUrl)
+    private static void MainScene(string serverUrl)
     {
         MainCamera();
         GameObject menu = Obj("MainMenu");
@@ -86,11 +86,12 @@ public static class Scenes
 
         // Reached by a language reload: this part of the scene is built anew each time.
         GameObject settings = Obj("Settings", null, 0, 3);
-        Button("EnglishButton", settings.transform, () => { }, "English").gameObject.AddComponent<SetLanguageButton>().Language = SystemLanguage.English;
-        Button("ArabicButton", settings.transform, () => { }, "\uFEF2\uFE91\uFEAE\uFECC\uFEDF\uFE8D").gameObject.AddComponent<SetLanguageButton>().Language = SystemLanguage.Arabic;
-        GameObject title = Label("SettingsTitle", settings.transform, "", "FingerThinks").gameObject;
-        Set(title.GetComponent<LocalizedText>(), "ChangeAlignment", true);
-        title.AddComponent<LayoutFlipper>();
+        GameObject languages = Obj("LanguageButtons", settings.transform);
+        Set(languages.transform, "anchorMin", new Vector2(0, 0.5f), "anchorMax", new Vector2(0.4f, 0.5f));
+        languages.AddComponent<LayoutFlipper>();
+        Button("EnglishButton", languages.transform, () => { }, "English").gameObject.AddComponent<SetLanguageButton>().Language = SystemLanguage.English;
+        Button("ArabicButton", languages.transform, () => { }, "\uFEF2\uFE91\uFEAE\uFECC\uFEDF\uFE8D").gameObject.AddComponent<SetLanguageButton>().Language = SystemLanguage.Arabic;
+        Set(Label("SettingsTitle", settings.transform, "", "FingerThinks").GetComponent<LocalizedText>(), "ChangeAlignment", true);
         Add<LocalizedSettingsText>(Label("FbConnectText", settings.transform, "").gameObject, "LocalizationKey", "FbConnect", "displayedSetting", DisplayedSetting.COINS_FB_CONNECT_COINS, "ChangeAlignment", true);
         Add<LocalizedSettingsText>(Label("FbInviteText", settings.transform, "").gameObject, "LocalizationKey", "FbInvite", "displayedSetting", DisplayedSetting.COINS_FB_INVITE_COINS);
         Add<LocalizedStoreText>(Label("RemoveAdsText", settings.transform, "").gameObject, "LocalizationKey", "RemoveAds", "productId", Products.NoAds.storeId, "ChangeAlignment", true);

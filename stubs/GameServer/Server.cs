@@ -58,8 +58,9 @@ namespace GameServer
                 {
                     context = listener.GetContext();
                 }
-                catch (Exception) when (!listener.IsListening)
+                catch (Exception)
                 {
+                    // The listener was stopped.
                     return;
                 }
                 Handle(context);

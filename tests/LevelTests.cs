@@ -1,0 +1,175 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Jobs 1 to 7: loading, the main menu, the finger and math levels, powers, completed and failed levels.
+/// </summary>
+public class LevelTests : PlayTest
+{
+    [Fact]
+    public void LoadingTakesNewerServerSettingsKeepsThemAndOpensTheMenu()
+    {
+        Application.persistentDataPath = data;
+        GamePlayer.Start(Url, data);
+        Assert.Equal(0.1f, Find<Image>("LoadingBar").fillAmount);
+        string first = Run("wait 0.5", "show");
+        Assert.Contains("Updated settings to 2", first);
+        Assert.Contains("Scene: Main", first);
+        Assert.Equal("2", PlayerPrefs.GetString("serverSettingsVersion"));
+
+        MainMenuManager.instance = null;
+        string again = Start(saveProgress: false);
+        Assert.Contains("Loaded settings 2", again);
+        Assert.Contains("Aleady have latest settings - 2", again);
+    }
+
+    [Fact]
+    public void MenuRestoresProgressStartsItsModeAndKeepsSoundOff()
+    {
+        Start(level: 4);
+        Run("click SoundButton");
+        Assert.Contains("Scene: MathGameLevel", Run("click StartButton", "wait 0.1", "show"));
+
+        MainMenuManager.instance = null;
+        Start(saveProgress: false);
+        Assert.False(MainMenuManager.CanPlaySounds());
+        Assert.Equal(4, MainMenuManager.GetCurrentLevel());
+    }
+
+    [Fact]
+    public void FingerLevelTakesNumbersInOrderAndReportsTheWin()
+    {
+        Start();
+        Run("click StartButton", "wait 0.1");
+        Assert.True(Shown("TutorialText"));
+        int highest = Numbers().Last();
+        Run("tap " + highest);
+        Assert.Equal(Color.red, Find<GameButton>("BT " + highest).colorRenderer.color);
+
+        string played = TapInOrder();
+        Assert.Contains("=== LEVEL COMPLETED ===", played);
+        Assert.Contains("Score reported", played);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level"));
+        Assert.Contains(Server.Events, e => e.Player == PlayerPrefs.GetString("PlayerId") && e.Type == "TrackLevel" && (bool)e.Data["completed"]);
+    }
+
+    [Fact]
+    public void FingerLevelFailsAtTheTopAndItsButtonsRollBackAndRestart()
+    {
+        Start();
+        Run("click StartButton", "wait 1");
+        Transform ball = Find<GameButton>("BT " + Numbers()[0]).transform;
+        float y = ball.position.y;
+        Run("click TimeBackButton", "wait 0.5");
+        Assert.True(ball.position.y < y);
+        Assert.Contains("=== START LEVEL ===", Run("click ResetButton"));
+        Assert.Contains("=== LEVEL FAILED ===", Run("wait 40"));
+    }
+
+    private static QuestionBehaviuor Current()
+    {
+        return Find<Transform>("Highlight").parent.GetComponent<QuestionBehaviuor>();
+    }
+
+    [Fact]
+    public void MathLevelMovesOnWithEachAnswerAndDropsQuestionsWithItsPower()
+    {
+        Start(level: 6);
+        Run("click StartButton", "wait 0.1");
+        Assert.Equal(6, Object.FindObjectsOfType<QuestionBehaviuor>().Length);
+        string played = "";
+        for (int answered = 1; answered <= 5; answered++)
+        {
+            QuestionBehaviuor question = Current();
+            played += Run("tap " + question.GetAnswer(), "wait 0.1");
+            // The fifth right answer fills Number Drop, which takes the sixth question and ends the level.
+            Assert.Equal(answered < 5, Current() != question);
+        }
+        played += Run("wait 1");
+        Assert.Contains("=== LEVEL COMPLETED ===", played);
+        Assert.Contains("[sound] Drop", played);
+    }
+
+    [Fact]
+    public void MathAnswersRecycleBelowAndAQuestionAtTheDeadLineFails()
+    {
+        Start(level: 4);
+        Run("click StartButton", "wait 20");
+        Assert.All(Object.FindObjectsOfType<AnswerBehaviuor>(), a => Assert.True(a.transform.position.y < 4.6f));
+        Assert.Contains("=== LEVEL FAILED ===", Run("wait 5"));
+    }
+
+    [Fact]
+    public void PowersDropNumbersAndTheGoldBallExplodes()
+    {
+        Start(level: 11);
+        Run("click StartButton", "wait 0.1");
+        Assert.True(Shown("NumberDropPower") && Shown("GoldBallPower"));
+        string played = TapInOrder();
+        Assert.Contains("[sound] Drop", played);
+        Assert.Contains("[sound] Explode", played);
+        Assert.Contains("=== LEVEL COMPLETED ===", played);
+    }
+
+    private int Ads(string place)
+    {
+        return Server.Events.Count(e => e.Player == PlayerPrefs.GetString("PlayerId") && e.Type == "TrackAd" && (string)e.Data["place"] == place);
+    }
+
+    [Fact]
+    public void NextLevelShowsAnAdAfterEnoughWinsUnlessNoAdsWasBought()
+    {
+        Start();
+        GameInfo.LevelsCompleted = 3;
+        Run("click StartButton", "wait 0.1");
+        TapInOrder();
+        Run("click NextLevelButton", "wait 0.1");
+        Assert.Equal(1, Ads("VIDEO"));
+        Assert.Equal("2", Find<Text>("LevelNumber").text);
+
+        PlayerPrefs.SetInt("Product_noads", 1);
+        GameInfo.LevelsCompleted = 5;
+        TapInOrder();
+        Run("click NextLevelButton", "wait 0.1");
+        Assert.Equal(1, Ads("VIDEO"));
+        Assert.Equal("3", Find<Text>("LevelNumber").text);
+    }
+
+    [Fact]
+    public void FailedLevelGoesOnWithAVideoOrABoughtChance()
+    {
+        Start();
+        FailFingerLevel();
+        Assert.Contains("$1.99", Find<Text>("BuyChancesButton").text);
+        Assert.Contains("Purchase of tryagain100 failed", Run("click BuyChancesButton"));
+        Run("click VideoButton", "wait 0.1");
+        Assert.Equal(1, Ads("REWARDEDVIDEO"));
+        Assert.False(MainMenuManager.IsGamePaused());
+        Assert.Contains("=== LEVEL FAILED ===", Run("wait 40"));
+
+        StoreController.CompletePaidPurchaseForTest("tryagain100");
+        Assert.Equal(99, ExternalServices.Products.TryAgain.RemainingUses());
+        Assert.False(MainMenuManager.IsGamePaused());
+    }
+
+    [Fact]
+    public void FailedLevelSpendsChancesAndRestartsAfterAnAd()
+    {
+        Start();
+        PlayerPrefs.SetInt("Product_tryagain", 2);
+        GameInfo.LevelsFailed = 2;
+        FailFingerLevel();
+        Assert.Contains("2", Find<Text>("UseChanceButton").text);
+        Run("click UseChanceButton");
+        Assert.Equal(1, ExternalServices.Products.TryAgain.RemainingUses());
+        Assert.False(MainMenuManager.IsGamePaused());
+
+        Run("wait 40");
+        Assert.Contains("=== START LEVEL ===", Run("click RestartButton"));
+        Assert.Equal(1, Ads("VIDEO"));
+        Assert.Equal(0, GameInfo.LevelsFailed);
+    }
+}
