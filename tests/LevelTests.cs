@@ -37,6 +37,11 @@ public class LevelTests : PlayTest
         Start(saveProgress: false);
         Assert.False(MainMenuManager.CanPlaySounds());
         Assert.Equal(4, MainMenuManager.GetCurrentLevel());
+
+        MainMenuManager.instance = null;
+        Start(level: 8);
+        Assert.Contains("Scene 'NumberAttackLevel' couldn't be loaded", Run("click StartButton", "wait 0.1"));
+        Assert.Contains("Scene: Main", Run("show"));
     }
 
     [Fact]

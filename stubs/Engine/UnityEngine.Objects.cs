@@ -400,8 +400,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform GetChild(int index) => children[index];
-
         public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
         {
             position += new Vector3(x, y, z);

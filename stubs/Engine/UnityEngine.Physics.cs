@@ -12,7 +12,7 @@ namespace UnityEngine
         internal const float ScreenWidth = 720;
         internal const float ScreenHeight = 1280;
 
-        public float orthographicSize = 5;
+        private const float orthographicSize = 5;
         public Rect rect = new Rect(0, 0, 1, 1);
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
@@ -65,11 +65,10 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Vector3 center;
 
         internal virtual bool Is2D => false;
 
-        internal Vector3 Center => transform.position + center;
+        internal Vector3 Center => transform.position;
 
         internal virtual Vector2 HalfSize => Vector2.zero;
 
@@ -113,13 +112,12 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool useGravity = true;
-        public bool isKinematic;
 
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
         {
             Vector3 d = transform.position - (explosionPosition - new Vector3(0, upwardsModifier, 0));
             float distance = d.magnitude;
-            if (isKinematic || distance > explosionRadius || distance == 0)
+            if (distance > explosionRadius || distance == 0)
             {
                 return;
             }
@@ -175,7 +173,7 @@ namespace UnityEngine
         /// </summary>
         internal static void Step()
         {
-            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>().Where(b => !b.isKinematic))
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (body.useGravity)
                 {

@@ -131,7 +131,7 @@ namespace UnityEngine
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
-        public byte[] bytes { get; } = new byte[0];
+        private readonly byte[] bytes = new byte[0];
         public string error { get; }
         public bool isDone => true;
         public string text => Encoding.UTF8.GetString(bytes);
