@@ -58,7 +58,10 @@ public static class SceneKit
     public static Button Button(string name, Transform parent, UnityAction onClick, string text = null, string key = null)
     {
         var button = (text == null ? Obj(name, parent) : Label(name, parent, text, key).gameObject).AddComponent<Button>();
-        button.onClick.AddPersistentListener(onClick);
+        if (onClick != null)
+        {
+            button.onClick.AddPersistentListener(onClick);
+        }
         return button;
     }
 

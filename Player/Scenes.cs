@@ -89,8 +89,8 @@ public static class Scenes
         GameObject languages = Obj("LanguageButtons", settings.transform);
         Set(languages.transform, "anchorMin", new Vector2(0, 0.5f), "anchorMax", new Vector2(0.4f, 0.5f));
         languages.AddComponent<LayoutFlipper>();
-        Button("EnglishButton", languages.transform, () => { }, "English").gameObject.AddComponent<SetLanguageButton>().Language = SystemLanguage.English;
-        Button("ArabicButton", languages.transform, () => { }, "\uFEF2\uFE91\uFEAE\uFECC\uFEDF\uFE8D").gameObject.AddComponent<SetLanguageButton>().Language = SystemLanguage.Arabic;
+        Button("EnglishButton", languages.transform, null, "English").gameObject.AddComponent<SetLanguageButton>().Language = SystemLanguage.English;
+        Button("ArabicButton", languages.transform, null, "\uFEF2\uFE91\uFEAE\uFECC\uFEDF\uFE8D").gameObject.AddComponent<SetLanguageButton>().Language = SystemLanguage.Arabic;
         Set(Label("SettingsTitle", settings.transform, "", "FingerThinks").GetComponent<LocalizedText>(), "ChangeAlignment", true);
         Add<LocalizedSettingsText>(Label("FbConnectText", settings.transform, "").gameObject, "LocalizationKey", "FbConnect", "displayedSetting", DisplayedSetting.COINS_FB_CONNECT_COINS, "ChangeAlignment", true);
         Add<LocalizedSettingsText>(Label("FbInviteText", settings.transform, "").gameObject, "LocalizationKey", "FbInvite", "displayedSetting", DisplayedSetting.COINS_FB_INVITE_COINS);
