@@ -58,12 +58,12 @@ public static class Scenes
         Button("RestartButton", failed.transform, failedScreen.RestartClicked, "Restart", "Restart");
         GameObject noChances = Obj("NoChancesPanel", failed.transform);
         GameObject hasChances = Obj("HasChancesPanel", failed.transform);
-        Set(failedScreen, "noChancesPanel", noChances, "hasChancesPanel", hasChances,
-            "tryAgainButton", Button("BuyChancesButton", noChances.transform, failedScreen.BuyChanceClicked, "Buy chances").gameObject,
+        GameObject buyChances = Button("BuyChancesButton", noChances.transform, failedScreen.BuyChanceClicked, "Buy chances").gameObject;
+        Add<LocalizedStoreText>(buyChances, "LocalizationKey", "BuyChances", "productId", Products.TryAgain100.storeId);
+        Set(failedScreen, "noChancesPanel", noChances, "hasChancesPanel", hasChances, "tryAgainButton", buyChances,
             "orText", Label("OrText", noChances.transform, "or", "Or").gameObject,
             "playVideoButton", Button("VideoButton", noChances.transform, failedScreen.VideoClicked, "Watch a video", "WatchVideo").gameObject,
             "chancesButtonText", Button("UseChanceButton", hasChances.transform, failedScreen.UseChanceClicked, "").GetComponent<Text>());
-        Add<LocalizedStoreText>(noChances.transform.Find("BuyChancesButton").gameObject, "LocalizationKey", "BuyChances", "productId", Products.TryAgain100.storeId);
 
         GameObject ladder = Ladder(m, modal, store);
         GameObject scores = Scores(m, modal);
@@ -87,7 +87,9 @@ public static class Scenes
         // Reached by a language reload: this part of the scene is built anew each time.
         GameObject settings = Obj("Settings", null, 0, 3);
         GameObject languages = Obj("LanguageButtons", settings.transform);
-        Set(languages.transform, "anchorMin", new Vector2(0, 0.5f), "anchorMax", new Vector2(0.4f, 0.5f));
+        var languagesRect = (RectTransform)languages.transform;
+        languagesRect.anchorMin = new Vector2(0, 0.5f);
+        languagesRect.anchorMax = new Vector2(0.4f, 0.5f);
         languages.AddComponent<LayoutFlipper>();
         Button("EnglishButton", languages.transform, null, "English").gameObject.AddComponent<SetLanguageButton>().Language = SystemLanguage.English;
         Button("ArabicButton", languages.transform, null, "\uFEF2\uFE91\uFEAE\uFECC\uFEDF\uFE8D").gameObject.AddComponent<SetLanguageButton>().Language = SystemLanguage.Arabic;
