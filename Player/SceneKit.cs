@@ -82,9 +82,9 @@ public static class SceneKit
         return go.AddComponent<AudioSource>();
     }
 
-    public static ActivatedPower Power(string name, Transform parent, string text)
+    public static ActivatedPower Power(string name, Transform parent, string text, string key)
     {
-        GameObject go = Label(name, parent, text).gameObject;
+        GameObject go = Label(name, parent, text, key).gameObject;
         var bar = Add<BarFill>(go, "barTexture", Add<Image>(Obj(name + "Bar", go.transform)), "normalColor", Color.white, "activateColor", Color.green);
         return Add<ActivatedPower>(go, "barFill", bar);
     }

@@ -70,11 +70,11 @@ public static class Scenes
 
         GameObject tutorial = Obj("Tutorial", m, active: false);
         Add<AnimationEvent>(tutorial, "Tutorial", tutorial);
-        Button("HideTutorialButton", tutorial.transform, tutorial.GetComponent<AnimationEvent>().HideTutorial, "OK");
+        Button("HideTutorialButton", tutorial.transform, tutorial.GetComponent<AnimationEvent>().HideTutorial, "OK", "OK");
 
         GameObject gameScreens = Obj("GameScreens", m);
         GameObject bottom = Obj("BottomMenu", gameScreens.transform, 0, -4.5f);
-        Button("LadderButton", bottom.transform, ladder.GetComponent<LadderScreen>().Open, "Levels");
+        Button("LadderButton", bottom.transform, ladder.GetComponent<LadderScreen>().Open, "Levels", "Levels");
         Button("ScoresButton", bottom.transform, scores.GetComponent<ScoreManager>().Open, "Scores", "Leaderboard");
         Button("SoundButton", bottom.transform, () => MainMenuManager.SetSoundEnabled(!MainMenuManager.CanPlaySounds()), "Sound", "Sound");
         Facebook(gameScreens.transform, modal);
@@ -96,7 +96,7 @@ public static class Scenes
         Set(Label("SettingsTitle", settings.transform, "", "FingerThinks").GetComponent<LocalizedText>(), "ChangeAlignment", true);
         Add<LocalizedSettingsText>(Label("FbConnectText", settings.transform, "").gameObject, "LocalizationKey", "FbConnect", "displayedSetting", DisplayedSetting.COINS_FB_CONNECT_COINS, "ChangeAlignment", true);
         Add<LocalizedSettingsText>(Label("FbInviteText", settings.transform, "").gameObject, "LocalizationKey", "FbInvite", "displayedSetting", DisplayedSetting.COINS_FB_INVITE_COINS);
-        Add<LocalizedStoreText>(Label("RemoveAdsText", settings.transform, "").gameObject, "LocalizationKey", "RemoveAds", "productId", Products.NoAds.storeId, "ChangeAlignment", true);
+        Add<LocalizedStoreText>(Button("RemoveAdsText", settings.transform, () => MainMenuManager.storeManager.StartPurchase(Products.NoAds), "").gameObject, "LocalizationKey", "RemoveAds", "productId", Products.NoAds.storeId, "ChangeAlignment", true);
         Add<LocalizedStoreText>(Label("SkipLevelText", settings.transform, "").gameObject, "LocalizationKey", "SkipLevel", "productId", Products.LevelSkip.storeId);
     }
 
@@ -237,13 +237,13 @@ public static class Scenes
 
         var game = Add<GameManager>(Obj("GameManager"), "buttonGO", Prefab(ball), "buttonContainer", Obj("Balls").transform,
             "ballDropperPrefab", Prefab(dropper), "explosionPrefab", Explosion(), "clouds", clouds,
-            "numberDrop", Power("NumberDropPower", canvas.transform, "Number Drop"), "goldBall", Power("GoldBallPower", canvas.transform, "Gold Ball"),
+            "numberDrop", Power("NumberDropPower", canvas.transform, "Number Drop", "NumberDrop"), "goldBall", Power("GoldBallPower", canvas.transform, "Gold Ball", "GoldBall"),
             "backgroundCanvas", background, "gameCanvas", canvas, "levelNumber", Label("LevelNumber", canvas.transform, ""),
             "audioManager", audioManager, "dropEffect", Obj("DropEffect").AddComponent<ParticleSystem>(),
             "particleIndex", new[] { correct, wrong }, "effect", new[] { correct.AddComponent<ParticleSystem>(), wrong.AddComponent<ParticleSystem>() });
         GameObject buttons = Obj("LevelButtons", canvas.transform, 0, -4.5f);
-        Button("ResetButton", buttons.transform, game.ResetClicked, "Reset");
-        Button("TimeBackButton", buttons.transform, game.TimeBackClicked, "Time back");
+        Button("ResetButton", buttons.transform, game.ResetClicked, "Reset", "Reset");
+        Button("TimeBackButton", buttons.transform, game.TimeBackClicked, "Time back", "TimeBack");
     }
 
     private static void MathGameLevel()
@@ -279,7 +279,7 @@ public static class Scenes
         var game = Add<GameController>(controller, "soundController", sound.GetComponent<SoundController>(),
             "questionMaker", Add<QuestionMakerController>(Obj("QuestionMaker", canvas.transform, -1.2f, 0), "questionExample", Prefab(question)),
             "answerMaker", Add<AnswerMakerController>(Obj("AnswerMaker", canvas.transform, 1.2f, -4), "answerExample", Prefab(answer)),
-            "numberDrop", Power("NumberDropPower", canvas.transform, "Number Drop"), "goldBall", Power("GoldBallPower", canvas.transform, "Gold Ball"),
+            "numberDrop", Power("NumberDropPower", canvas.transform, "Number Drop", "NumberDrop"), "goldBall", Power("GoldBallPower", canvas.transform, "Gold Ball", "GoldBall"),
             "ballDropperPrefab", Prefab(dropper), "explosionPrefab", Explosion(), "gameCanvas", canvas,
             "gameCamera", camera, "dropEffect", Obj("DropEffect").AddComponent<ParticleSystem>());
         GameObject ui = Obj("UI_Controller");

@@ -234,6 +234,8 @@ public class GameController : MonoBehaviour
         {
             // Gold Coins
             goldBall.ActivatePower();
+            // Once fired, no answer is gold until the power fills again.
+            goldAnswer = -1;
 
             var explosion = GameObject.Instantiate(explosionPrefab, answer.gameObject.transform.position, Quaternion.Euler(90, 0, 0));
             // The explosion is moved to the UI layer so it draws with the canvas elements.

@@ -119,6 +119,45 @@ public class LevelTests : PlayTest
         Assert.Contains("=== LEVEL COMPLETED ===", played);
     }
 
+    [Fact]
+    public void FiredGoldValueDoesNotFireAgainOnALaterAnswer()
+    {
+        Start(level: 20);
+        Run("click StartButton", "wait 0.1");
+        int gold;
+        string played;
+        do
+        {
+            gold = Current().GetAnswer();
+            played = Run("tap " + gold, "wait 0.1");
+            if (played.StartsWith("Nothing to tap"))
+            {
+                played += Run("wait 0.5");
+            }
+            Assert.DoesNotContain("=== LEVEL FAILED ===", played);
+        }
+        while (!played.Contains("[sound] Explode"));
+
+        // The next question asks for the fired value again, and one bubble on screen shows it.
+        QuestionBehaviuor next = Current();
+        next.SetQuestion(new MathQuestion(gold, "+", 0), Color.white);
+        next.ToggleQuestion(true);
+        Object.FindObjectsOfType<AnswerBehaviuor>().First(a => Mathf.Abs(a.transform.position.y) < 4).SetAnswer(gold);
+        played = Run("tap " + gold, "wait 0.1");
+        Assert.Contains("[sound] Correct", played);
+        Assert.DoesNotContain("[sound] Explode", played);
+    }
+
+    [Fact]
+    public void ARowOfBallsReachingTheTopTogetherFailsTheLevelOnce()
+    {
+        Start(level: 11);
+        string played = Run("click StartButton", "wait 16");
+        Assert.Single(played.Split('\n'), line => line == "=== LEVEL FAILED ===");
+        Assert.Equal(1, GameInfo.LevelsFailed);
+        Assert.Single(Server.Events, e => e.Player == PlayerPrefs.GetString("PlayerId") && e.Type == "TrackLevel" && !(bool)e.Data["completed"]);
+    }
+
     private int Ads(string place)
     {
         return Server.Events.Count(e => e.Player == PlayerPrefs.GetString("PlayerId") && e.Type == "TrackAd" && (string)e.Data["place"] == place);

@@ -169,7 +169,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Moves the rigidbodies, then sends OnTriggerEnter to both sides of each pair that starts to
-        /// overlap a trigger.
+        /// overlap a trigger. A collider that an earlier callback disabled or deactivated has left the
+        /// scene and takes no part in the pairs after it.
         /// </summary>
         internal static void Step()
         {
@@ -185,7 +186,7 @@ namespace UnityEngine
             var now = new HashSet<(Collider, Collider)>();
             foreach (Collider trigger in all.Where(c => c.isTrigger))
             {
-                foreach (Collider other in all.Where(c => c != trigger && Overlap(trigger, c)))
+                foreach (Collider other in all.Where(c => c != trigger && InScene(trigger) && InScene(c) && Overlap(trigger, c)))
                 {
                     now.Add((trigger, other));
                     if (!touching.Contains((trigger, other)))
@@ -198,6 +199,8 @@ namespace UnityEngine
             touching.Clear();
             touching.UnionWith(now);
         }
+
+        private static bool InScene(Collider c) => c.enabled && c.gameObject.IsLive && c.gameObject.activeInHierarchy;
 
         private static bool Overlap(Collider a, Collider b)
         {
