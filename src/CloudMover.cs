@@ -7,6 +7,11 @@ public class CloudMover : MonoBehaviour {
     /// Static, so every cloud layer shares one scroll position and they all move together.
     /// </summary>
     static Vector2 pos = Vector2.zero;
+    /// <summary>
+    /// The game time of the last advance, so the shared position moves once a frame however many
+    /// layers run.
+    /// </summary>
+    static float movedAt = -1;
 
     // Use this for initialization
     void Start () {
@@ -16,7 +21,11 @@ public class CloudMover : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        pos += speed * Time.deltaTime;
+        if ( movedAt != Time.time )
+        {
+            movedAt = Time.time;
+            pos += speed * Time.deltaTime;
+        }
         myMaterial.mainTextureOffset = pos;
     }
 

@@ -20,7 +20,7 @@ public class Collapser {
             if ( child.position.y*yDir <= cutoff )
             {
                 // The new cutoff becomes one gap past the furthest child still inside the cutoff.
-                if ( ( child.position.y + gap ) * yDir > cutoff )
+                if ( ( child.position.y + gap ) * yDir > newCutoff )
                 {
                     newCutoff = ( child.position.y + gap ) * yDir;
                 }

@@ -23,6 +23,8 @@ public class ExplainController : MonoBehaviour {
     
     public void Reset()
     {
+        // A tween still opening or closing is stopped, so its completion can't change the state.
+        transform.DOKill();
         myState = State.HIDDEN;
         gameObject.SetActive( false );
     }

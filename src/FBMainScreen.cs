@@ -60,6 +60,7 @@ public class FBMainScreen : MonoBehaviour {
                 var picture = ( ( IDictionary<string, object> ) result.ResultDictionary )[ "picture" ] as IDictionary<string, object>;
                 var data = ( picture[ "data" ] as IDictionary<string, object> );
                 profileImage.Load( data[ "url" ] as string );
+                loadedProfile = true;
             } );
         }
     }

@@ -22,6 +22,8 @@ public class GameController : MonoBehaviour
     private AnswerBehaviuor lastAnswerBeenJump;
     // Gold Coins
     private int goldAnswer = -1;
+    // Set by the first win or loss, so the level ends once; a rollback lets it play on.
+    private bool gameOver;
 
     private List<QuestionBehaviuor> shownQuestion;
     private List<AnswerBehaviuor> shownAnswer;
@@ -199,6 +201,11 @@ public class GameController : MonoBehaviour
 
     private void GameOver(bool isWin)
     {
+        if (gameOver)
+        {
+            return;
+        }
+        gameOver = true;
         if (isWin)
         {
             // The win panel is delayed by one second, probably so the last correct-answer feedback
@@ -379,6 +386,10 @@ public class GameController : MonoBehaviour
 
     public void AttemptToAnswerQuestion(int value, AnswerBehaviuor answer)
     {
+        if (gameOver)
+        {
+            return;
+        }
         if (shownQuestion[questionIndex].GetAnswer() == value)
         {
             AnswerCorrect(answer);
@@ -402,6 +413,7 @@ public class GameController : MonoBehaviour
 
     public void StartRollback(float time, float speed)
     {
+        gameOver = false;
         QuestionBehaviuor[] questions = questionMaker.gameObject.GetComponentsInChildren<QuestionBehaviuor>();
         foreach (QuestionBehaviuor question in questions)
         {

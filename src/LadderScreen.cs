@@ -218,7 +218,9 @@ public class LadderScreen : MonoBehaviour {
             return;
         }
         int level = bottomLevel + sections.Count / 2 + 2;
-        ScrollTo( ( ( level / 50 ) - 1 ) * 50 );
+        // The centered level is two below level, and the target is the last multiple of 50 under
+        // it: 73 centered gives 50, and 50 centered gives 0.
+        ScrollTo( ( ( level - 3 ) / 50 ) * 50 );
     }
 
     private void UpdateButtonsState()

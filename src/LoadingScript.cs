@@ -52,10 +52,8 @@ public class LoadingScript : MonoBehaviour {
     // Holds the scene at 90% loaded until settings are ready or the timeout passes.
     asyncLoad.allowSceneActivation = false;
 
-    // Waits at most 5 s from load start for the startup reply; after that the game goes on with
-    // whatever settings are loaded.
-    yield return new WaitUntil(() => configLoaded || (Time.realtimeSinceStartup > loadStart + 5));
-    
+    // Waits at most 5 s from load start for the startup reply, filling the bar as the scene
+    // loads; after that the game goes on with whatever settings are loaded.
     while(!configLoaded && (Time.realtimeSinceStartup < loadStart + 5)) 
     {
       // progress stops at 0.9 until activation, so it is scaled to 0..1; at 0.45 the bar shows 0.2

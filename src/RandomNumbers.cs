@@ -17,9 +17,9 @@ public class RandomNumbers {
         while (max > 1)
         {
             max--;
-            // The upper bound of int Random.Range is exclusive, so k never equals max and an
-            // element is never swapped with itself.
-            int k = Random.Range(0, max);
+            // The upper bound of int Random.Range is exclusive, so k runs from 0 to max and an
+            // element can stay where it is.
+            int k = Random.Range(0, max + 1);
             int value = result[k];
             result[k] = result[max];
             result[max] = value;
@@ -36,7 +36,7 @@ public class RandomNumbers {
         while (max > 1)
         {
             max--;
-            int k = Random.Range(0, max);
+            int k = Random.Range(0, max + 1);
             T value = list[k];
             list[k] = list[max];
             list[max] = value;

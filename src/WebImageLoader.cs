@@ -10,18 +10,19 @@ public class WebImageLoader : MonoBehaviour {
     }
 
     /// <summary>
-    /// Waits for the download, then replaces the Image's sprite; if no texture comes back, the
-    /// current sprite stays.
+    /// Waits for the download, then replaces the Image's sprite; if the download fails or no texture
+    /// comes back, the current sprite stays. The request is disposed once it has been read.
     /// </summary>
     IEnumerator DoLoad(string url)
     {
         WWW req = new WWW( url );
         yield return req;
         Texture2D tex = req.texture;
-        if ( tex != null )
+        if ( string.IsNullOrEmpty( req.error ) && tex != null )
         {
             // The pivot is in the center and the sprite covers the whole texture.
             GetComponent<Image>().sprite = Sprite.Create( tex, new Rect( 0, 0, tex.width, tex.height ), new Vector2( 0.5f, 0.5f ) );
         }
+        req.Dispose();
     }
 }

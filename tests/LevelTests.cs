@@ -105,6 +105,24 @@ public class LevelTests : PlayTest
         Run("click StartButton", "wait 20");
         Assert.All(Object.FindObjectsOfType<AnswerBehaviuor>(), a => Assert.True(a.transform.position.y < 4.6f));
         Assert.Contains("=== LEVEL FAILED ===", Run("wait 5"));
+
+        // The last question answered just under the dead line wins, and reaching it during the win's
+        // delay fails nothing.
+        MainMenuManager.instance = null;
+        Start(level: 4);
+        Run("click StartButton", "wait 0.1");
+        float deadLine = GameObject.FindGameObjectWithTag("DeadLine").transform.position.y;
+        for (int answered = 1; answered < Object.FindObjectsOfType<QuestionBehaviuor>().Length; answered++)
+        {
+            Run("tap " + Current().GetAnswer());
+        }
+        while (Current().transform.position.y < deadLine - 0.05f)
+        {
+            Run("wait 0.1");
+        }
+        string played = Run("tap " + Current().GetAnswer(), "wait 1.5");
+        Assert.Contains("=== LEVEL COMPLETED ===", played);
+        Assert.DoesNotContain("=== LEVEL FAILED ===", played);
     }
 
     [Fact]

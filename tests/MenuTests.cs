@@ -32,6 +32,8 @@ public class MenuTests : PlayTest
             Assert.Equal(GiftManager.IsLevelGift(level), SectionShows(level, "Gift"));
         }
 
+        // The ladder closes and opens again while the explanation is still opening.
+        Run("click NumberDropMarker", "click CloseLadderButton", "click LadderButton", "wait 1");
         Run("click NumberDropMarker", "wait 1");
         Assert.Contains(string.Format(LocalizationManager.GetLocalizedText("NumberDropExplain1"), 5), Run("show"));
         Run("click CloseExplanationButton", "wait 1");
@@ -74,6 +76,11 @@ public class MenuTests : PlayTest
         Assert.True(Shown("LadderSection: 50"));
         Run("click DownButton", "wait 3");
         Assert.True(Shown("LadderSection: 1"));
+
+        MainMenuManager.instance = null;
+        Start(level: 73);
+        Run("click LadderButton", "wait 0.1", "click DownButton", "wait 3");
+        Assert.True(Shown("LadderSection: 50"));
     }
 
     [Fact]

@@ -82,9 +82,9 @@ namespace ArabicSupport
 
 			if (str.Contains("\n"))
 			{
-				// Bare "\n" is made Environment.NewLine so lines split the same way on every
-				// platform.
-				str = str.Replace("\n", Environment.NewLine);
+				// "\r\n" and bare "\n" are made Environment.NewLine so lines split the same way on
+				// every platform.
+				str = str.Replace("\r\n", "\n").Replace("\n", Environment.NewLine);
 			}
 
 			if (str.Contains(Environment.NewLine))

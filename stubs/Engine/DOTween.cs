@@ -11,6 +11,7 @@ namespace DG.Tweening
     public class Tween
     {
         internal Func<bool> alive = () => true;
+        internal UnityEngine.Object target;
         internal float duration;
         internal float delay;
         internal float elapsed;
@@ -109,7 +110,7 @@ namespace DG.Tweening
         internal static Tween To<T>(UnityEngine.Object target, Func<T> get, Action<T> set, T end, float duration, Func<T, T, float, T> lerp)
         {
             T start = default(T);
-            var tween = new Tween { duration = duration, alive = () => target != null };
+            var tween = new Tween { duration = duration, target = target, alive = () => target != null };
             tween.begin = () => start = get();
             tween.from = () =>
             {
@@ -178,6 +179,14 @@ namespace DG.Tweening
         {
             return DOTween.To(target, () => target.sizeDelta, s => target.sizeDelta = s, endValue, duration,
                 (a, b, t) => Vector3.Lerp(a, b, t));
+        }
+
+        /// <summary>
+        /// Drops the target's running tweens without completing them.
+        /// </summary>
+        public static int DOKill(this Component target)
+        {
+            return DOTween.active.RemoveAll(tween => tween.target == target);
         }
 
         public static Tween DOLocalMoveX(this Transform target, float endValue, float duration)

@@ -405,8 +405,6 @@ namespace UnityEngine
         {
             switch (wait)
             {
-                case WaitUntil w:
-                    return w.predicate();
                 case AsyncOperation op:
                     return op.isDone;
                 default:
@@ -456,16 +454,6 @@ namespace UnityEngine
         internal int frame;
         internal object wait;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-    }
-
-    public sealed class WaitUntil
-    {
-        internal readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
     }
 
     public static class Time

@@ -127,7 +127,7 @@ namespace UnityEngine
     /// <summary>
     /// The request runs when the object is made; a coroutine that yields it resumes on the next frame.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
@@ -191,6 +191,14 @@ namespace UnityEngine
                 }
                 return new Texture2D(BigEndian(16), BigEndian(20));
             }
+        }
+
+        /// <summary>
+        /// The reply was read whole and its connection closed when the request ran, so nothing is left
+        /// to free.
+        /// </summary>
+        public void Dispose()
+        {
         }
 
         private int BigEndian(int at) => bytes[at] << 24 | bytes[at + 1] << 16 | bytes[at + 2] << 8 | bytes[at + 3];
