@@ -22,7 +22,7 @@ public class AnswerMakerController : MonoBehaviour {
 	public AnswerBehaviuor CreateAnswer(int value, Color color)
 	{
 		
-		GameObject answer = (GameObject)Instantiate(answerExample, this.gameObject.transform);
+		GameObject answer = Instantiate(answerExample, this.gameObject.transform);
 		AnswerBehaviuor answerBehaviour = answer.GetComponent<AnswerBehaviuor>();
 		answerBehaviour.SetAnswer(value);
 		answerBehaviour.SetBaseColor(color);

@@ -16,7 +16,7 @@ public class ButtonTestMath : MonoBehaviour
         {
             for (int j = -2; j < 3; j++)
             {
-                GameObject st = (GameObject)Instantiate(ButtonPrefab, new Vector3(j, i, 0), Quaternion.identity, ButtonContainer.transform);
+                GameObject st = Instantiate(ButtonPrefab, new Vector3(j, i, 0), Quaternion.identity, ButtonContainer.transform);
                 st.transform.localScale = ButtonScale;
                 st.GetComponent<ColoredButton>().SetColor(GameButton.GenerateColor(s / 40.0f, 0.4f, 1f));
                 st.GetComponent<NumberController>().SetNumber(s);

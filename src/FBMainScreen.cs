@@ -56,9 +56,9 @@ public class FBMainScreen : MonoBehaviour {
             {
                 // The response is read without checks; a missing key or an error result throws
                 // inside this callback.
-                profileName.text = ((IDictionary<string, object>) result.ResultDictionary )[ "name" ] as string;
-                var picture = ( ( IDictionary<string, object> ) result.ResultDictionary )[ "picture" ] as IDictionary<string, object>;
-                var data = ( picture[ "data" ] as IDictionary<string, object> );
+                profileName.text = result.ResultDictionary[ "name" ] as string;
+                var picture = result.ResultDictionary[ "picture" ] as IDictionary<string, object>;
+                var data = picture[ "data" ] as IDictionary<string, object>;
                 profileImage.Load( data[ "url" ] as string );
                 loadedProfile = true;
             } );

@@ -111,7 +111,7 @@ public class GameManager : MonoBehaviour, IGameController
                 r5_line3 = RandomNumbers.RandomList(5);
             }
             spawnPos.Add(pos);
-            GameObject button = (GameObject)Instantiate(buttonGO, pos, Quaternion.identity, buttonContainer);
+            GameObject button = Instantiate(buttonGO, pos, Quaternion.identity, buttonContainer);
             button.name = "BT " + number;
             GameButton g = button.GetComponent<GameButton>();
             g.speedMod = speedMod;
@@ -280,7 +280,7 @@ public class GameManager : MonoBehaviour, IGameController
     /// </summary>
     void DropBalls(int count)
     {
-        GameObject o = (GameObject)Instantiate(ballDropperPrefab);
+        GameObject o = Instantiate(ballDropperPrefab);
         while (--count >= 0 && Numbers.Count > 0)
         {
             int n = Numbers[0];
@@ -298,7 +298,7 @@ public class GameManager : MonoBehaviour, IGameController
     /// </summary>
     void DropBallsRate(float rate)
     {
-        GameObject o = (GameObject)Instantiate(ballDropperPrefab);
+        GameObject o = Instantiate(ballDropperPrefab);
         int count = (int)(rate * Numbers.Count);
         // Shuffling a copy leaves Numbers sorted, which the order check relies on.
         List<int> n = new List<int>(Numbers); //Copy
