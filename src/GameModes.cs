@@ -35,7 +35,7 @@ public class GameModes
         // Ceiling division picks the block. For example, with gameLevelSwap 10 and three modes,
         // levels 31–40 give block 4, and 4 % 3 = 1 gives Modes[1].
         int num = ((level + GameInfo.Settings.gameLevelSwap - 1) / GameInfo.Settings.gameLevelSwap) % count;
-        return Modes[num % count];
+        return Modes[num];
     }
     public static string GetSceneName(GameMode mode)
     {

@@ -16,9 +16,6 @@ public class LevelFailedScreen : MonoBehaviour {
 
     public Text chancesButtonText;
 
-    public LevelFailedScreen() {
-    }
-
     public void OnEnable() {
         var uses = ExternalServices.Products.TryAgain.RemainingUses();
         if (uses > 0) {
