@@ -15,12 +15,12 @@ public class CloudsHolderBehaviour : MonoBehaviour
 
     // Update is called once per frame
     void Update() {
-        CloudMover(clouds[0]);
-        CloudMover(clouds[1]);
+        MoveCloud(clouds[0]);
+        MoveCloud(clouds[1]);
     }
 
-    void CloudMover(GameObject cloud) {
-        float cloudRelocationThreshhold = 0.125f;
+    void MoveCloud(GameObject cloud) {
+        float cloudLerpFactor = 0.125f;
 		
         // When a cloud passes x -20 in world space it is placed 25 units to the right of the
         // other, so the two alternate seamlessly.
@@ -40,7 +40,7 @@ public class CloudsHolderBehaviour : MonoBehaviour
 
         // Lerping by 0.125 toward a point cloudSpeed to the left moves the cloud 0.125 times
         // cloudSpeed per frame, so its speed depends on frame rate.
-        Vector3 newPos = Vector3.Lerp(cloud.transform.localPosition, start, cloudRelocationThreshhold);
+        Vector3 newPos = Vector3.Lerp(cloud.transform.localPosition, start, cloudLerpFactor);
         cloud.transform.localPosition = newPos;
     }
 }

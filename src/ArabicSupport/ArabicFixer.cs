@@ -90,20 +90,20 @@ namespace ArabicSupport
 			if (str.Contains(Environment.NewLine))
 			{
                 string[] lineSeparators = { Environment.NewLine };
-                string[] strules = str.Split(lineSeparators, StringSplitOptions.None);
-				if (strules.Length == 0)
+                string[] lines = str.Split(lineSeparators, StringSplitOptions.None);
+				if (lines.Length == 0)
 					return ArabicFixerTool.FixLine(str);
-				if (strules.Length == 1)
+				if (lines.Length == 1)
 					return ArabicFixerTool.FixLine(str);
-				string s = ArabicFixerTool.FixLine(strules[0]);
+				string s = ArabicFixerTool.FixLine(lines[0]);
 				int i = 1;
-				if (strules.Length > 1)
+				if (lines.Length > 1)
 				{
-					while (i < strules.Length)
+					while (i < lines.Length)
 					{
 						// Each line is fixed on its own, so characters never move across line
 						// breaks.
-						s = s + Environment.NewLine + ArabicFixerTool.FixLine(strules[i]);
+						s = s + Environment.NewLine + ArabicFixerTool.FixLine(lines[i]);
 						i++;
 					}
 				}
