@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 7: loading, the main menu, the finger and math levels, powers, completed and failed levels.
+/// Loading, the main menu, the finger and math levels, powers, completed and failed levels.
 /// </summary>
 public class LevelTests : PlayTest
 {

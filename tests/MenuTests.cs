@@ -8,7 +8,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Jobs 8 to 14: the ladder, the leaderboard, languages, store texts, Facebook, background and effects,
+/// The ladder, the leaderboard, languages, store texts, Facebook, background and effects,
 /// and the test scenes.
 /// </summary>
 public class MenuTests : PlayTest

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on, each through the real class.
+/// The rules that the levels and menus rest on, each through the real class.
 /// </summary>
 public class RuleTests : PlayTest
 {
